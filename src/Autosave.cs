@@ -334,6 +334,7 @@ public class Autosave : MonoBehaviour
             else 
             {
 
+                pads[i].GetComponent<Pad>().specialPadBool = savedGameboard.savedPads[i].specialPadBool;
                 pads[i].GetComponent<Pad>().LoadPad(savedGameboard.savedPads[i].padMatrix, savedGameboard.savedPads[i].color);
 
 

@@ -5,7 +5,7 @@ namespace Com.Google.Android.Gms.Games {
 	/// <summary>
 	/// Wraps the Java class named in CLASS_NAME; R is its result type.
 	/// </summary>
-	public class Games_BaseGamesApiMethodImpl<R> : Google.Developers.JavaObjWrapper where R : Com.Google.Android.Gms.Common.Api.Result {
+	public class Games_BaseGamesApiMethodImpl<R> : global::Google.Developers.JavaObjWrapper where R : Com.Google.Android.Gms.Common.Api.Result {
 
 		private const string CLASS_NAME = "com/google/android/gms/games/Games$BaseGamesApiMethodImpl";
 
