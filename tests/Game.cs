@@ -13,8 +13,11 @@ static class Game
 {
     public static StringWriter Output = new StringWriter();
 
-    /// <summary>Launches with a new data folder; a saved board is restored one second after the launch.</summary>
-    public static void Launch(byte[] savedBoard = null, bool ads = true, int seed = 7)
+    /// <summary>
+    /// Launches with a new data folder; a saved board is restored one second after the launch. Seed 1 rolls special
+    /// pads in slots 3, 8 and 10 at the launch, which a restored board makes pads of a colour.
+    /// </summary>
+    public static void Launch(byte[] savedBoard = null, bool ads = true, int seed = 1)
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYER_DATA", Path.Combine(Path.GetTempPath(), "pads-tests", Guid.NewGuid().ToString("N")));
         if (savedBoard != null)
@@ -26,7 +29,7 @@ static class Game
     }
 
     /// <summary>The next run in the same data folder.</summary>
-    public static void Relaunch(bool ads = true, int seed = 7)
+    public static void Relaunch(bool ads = true, int seed = 1)
     {
         UnityEngine.Random.InitState(seed);
         Monetization.Reset();
