@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -132,7 +133,7 @@ public static class PadsGame
         GameObject padPrefab = PadPrefab(pointsPref);
         GameObject flashPrefab = FlashPrefab();
 
-        GameObject cameraObject = Make("Main Camera", null, 0f, 0f);
+        GameObject cameraObject = Make("Main Camera", null);
         cameraObject.tag = "MainCamera";
         cameraObject.transform.position = new Vector3(0f, 0f, -10f);
         cameraObject.AddComponent<Camera>().orthographicSize = 7f;
@@ -144,8 +145,8 @@ public static class PadsGame
         // The board: 24 slots in 4 columns and 6 rows, each holding a pad, and the spawner's base and preview.
         GameObject gameBoard = Make("GameBoard", null);
         Autosave autosave = Manager<Autosave>();
-        autosave.slots = new System.Collections.Generic.List<GameObject>();
-        autosave.pads = new System.Collections.Generic.List<GameObject>();
+        autosave.slots = new List<GameObject>();
+        autosave.pads = new List<GameObject>();
         for (int i = 0; i < 24; i++)
         {
             GameObject slot = Make("Slot" + i, gameBoard.transform, -2.4f + i % 4 * 1.6f, 4.8f - i / 4 * 1.6f);

@@ -189,7 +189,13 @@ namespace UnityEngine
 
         public static string temporaryCachePath => Folder(Path.Combine(persistentDataPath, "cache"));
 
-        static string Folder(string path) => Directory.CreateDirectory(path).FullName;
+        static readonly HashSet<string> made = new HashSet<string>();
+
+        static string Folder(string path)
+        {
+            if (made.Add(path)) Directory.CreateDirectory(path);
+            return path;
+        }
 
         public static void Quit() => Engine.quit = true;
 
