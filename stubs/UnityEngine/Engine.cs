@@ -214,11 +214,12 @@ namespace UnityEngine
         {
             get
             {
-                if (loadedFrom != FilePath)
+                string file = FilePath;
+                if (loadedFrom != file)
                 {
-                    loadedFrom = FilePath;
-                    prefs = File.Exists(FilePath)
-                        ? File.ReadAllLines(FilePath).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
+                    loadedFrom = file;
+                    prefs = File.Exists(file)
+                        ? File.ReadAllLines(file).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
                         : new Dictionary<string, int>();
                 }
                 return prefs;
@@ -233,16 +234,19 @@ namespace UnityEngine
         {
             if (HasKey(key) && GetInt(key) == value) return;
             Prefs[key] = value;
-            Save();
+            Write();
         }
 
         public static void DeleteKey(string key)
         {
             Prefs.Remove(key);
-            Save();
+            Write();
         }
 
-        public static void Save() => File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "=" + p.Value));
+        /// <summary>Every change is written at once, so nothing is left to save.</summary>
+        public static void Save() { }
+
+        static void Write() => File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "=" + p.Value));
     }
 }
 
