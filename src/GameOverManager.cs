@@ -62,10 +62,10 @@ public class GameOverManager : MonoBehaviour {
 
             }
 
+            // Taken off each frame, so the button holds at most one, and none once an ad is ready.
+            replayBtn.onClick.RemoveListener(ReplayWithNoAds);
             if (replayBtn.interactable == false)
             {
-                // This runs on every frame that no ad is ready, and each run adds one more
-                // listener.
                 replayBtn.onClick.AddListener(ReplayWithNoAds);
                 replayBtn.interactable = true;
 

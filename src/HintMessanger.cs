@@ -115,7 +115,8 @@ public class HintMessanger : MonoBehaviour
 
             // This fallback runs in the order FindGameObjectsWithTag returns the pads, and it
             // stops at the first hit. A full-colour pad is flashed even when it is not
-            // interactable, but a special pad is flashed only if it is interactable.
+            // interactable, but a special pad is flashed only if it is interactable. With no hit the
+            // label keeps checkMsg until ResetText.
             foreach (GameObject pad in pads)
             {
                 if (pad.GetComponent<Pad>().fullColor)
@@ -128,7 +129,7 @@ public class HintMessanger : MonoBehaviour
                     // so the message outlasts the animation.
                     Destroy(flash1, 2f);
                     Invoke("ResetText", 3f);
-                    break;
+                    return;
                 }
                 else if (pad.GetComponent<Pad>().specialPadBool)
                 {
@@ -140,10 +141,11 @@ public class HintMessanger : MonoBehaviour
                         flash1.GetComponent<Animator>().SetBool("LevelEnd", true);
                         Destroy(flash1, 2f);
                         Invoke("ResetText", 3f);
-                        break;
+                        return;
                     }
                 }
             }
+            Invoke("ResetText", 3f);
         }
         else
         {

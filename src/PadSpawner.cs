@@ -30,6 +30,7 @@ public class PadSpawner : MonoBehaviour
     {
 
         initialized = false;
+        pad.GetComponent<Pad>().placed = false;
     }
 
     // Update is called once per frame
@@ -47,8 +48,8 @@ public class PadSpawner : MonoBehaviour
 
     void InstantiateCheckPadBase()
     {
-        // This runs every frame. The Pad default for placed is true, so if the starting tile is
-        // still placed before the game starts, it would be swapped out straight away.
+        // This runs every frame. The Pad default for placed is true, so Start marks the starting
+        // tile as unplaced, or it would be swapped out straight away.
         if (pad.GetComponent<Pad>().placed)
         {
             nextPad.transform.position = basePad.transform.position;

@@ -167,7 +167,6 @@ public static class PadsGame
         spawner.padPrefab = padPrefab;
         spawner.basePad = basePosition;
         spawner.pad = PadAt(padPrefab, gameBoard.transform, -0.8f, -5.2f);
-        spawner.pad.GetComponent<Pad>().placed = false;
         spawner.nextPad = PadAt(padPrefab, gameBoard.transform, 1.6f, -5.2f);
         autosave.basePad = spawner.pad;
         autosave.nextPad = spawner.nextPad;

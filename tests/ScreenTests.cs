@@ -56,7 +56,7 @@ public class ScreenTests : GameTest
     [Fact]
     public void AMoveIsSavedASecondLaterAndRestoredAtTheNextLaunchButACorruptFileIsIgnored()
     {
-        Play(Board("- -", basePad: "Y:1", nextPad: "R:01", score: 20, level: 2, yellow: 1, red: 2, green: 3));
+        Play(Board("- - S:", basePad: "Y:1", nextPad: "R:01", score: 20, level: 2, yellow: 1, red: 2, green: 3));
         Drag(BasePosition, SlotPosition(0));
         File.Delete(SaveFile);
         ConsolePlayer.Wait(1f);
@@ -71,7 +71,7 @@ public class ScreenTests : GameTest
         Assert.Null(PadIn(1));
         Assert.Equal("010000000", Cells(PadSpawner.instance.pad.GetComponent<Pad>()));
         Assert.Equal(Pad.Color.RED, PadSpawner.instance.pad.GetComponent<Pad>().padColor);
-        Assert.All(Autosave.instance.pads.Where(p => p), p => Assert.False(p.GetComponent<Pad>().specialPadBool));
+        Assert.Equal(new[] { 2 }, Enumerable.Range(0, 24).Where(i => PadIn(i) && PadIn(i).specialPadBool));
 
         File.WriteAllBytes(SaveFile, File.ReadAllBytes(SaveFile).Take(100).ToArray());
         Relaunch();
@@ -116,6 +116,15 @@ public class ScreenTests : GameTest
         ConsolePlayer.Click("Hint");
         Assert.Equal("TAP THE FULL PAD!", Text("HintText"));
         Assert.Equal(SlotPosition(1), Find("Flash").transform.position);
+
+        // The last free slot filled leaves no move: the hint finds nothing and still unlocks before the game ends.
+        Play(Board("-", basePad: "R:000010000"));
+        ConsolePlayer.Wait(4f);
+        Drag(BasePosition, SlotPosition(0));
+        ConsolePlayer.Click("Hint");
+        ConsolePlayer.Wait(3f);
+        Assert.Equal("HINT", Text("HintText"));
+        Assert.True(Find("Hint").GetComponent<Button>().interactable);
     }
 
     [Fact]
