@@ -234,9 +234,9 @@ public class Pad : MonoBehaviour
     /// </summary>
     public void InitPadColor(Color color)
     {
-        // byteCount is the flat cell index row*3 + column, for 0..8. Each sprite array therefore
+        // cellIndex is the flat index row*3 + column, for 0..8. Each sprite array therefore
         // needs nine entries, one for each cell position.
-        int byteCount = 0;
+        int cellIndex = 0;
 
         switch (color)
         {
@@ -249,14 +249,14 @@ public class Pad : MonoBehaviour
                     {
                         if (padMatrix[j, i])
                         {
-                            yellowPad[j, i] = yellowSprites[byteCount];
+                            yellowPad[j, i] = yellowSprites[cellIndex];
                         }
                         else
                         {
                             yellowPad[j, i] = null;
                         }
 
-                        byteCount++;
+                        cellIndex++;
                     }
                 }
                 break;
@@ -270,14 +270,14 @@ public class Pad : MonoBehaviour
                     {
                         if (padMatrix[j, i])
                         {
-                            redPad[j, i] = redSprites[byteCount];
+                            redPad[j, i] = redSprites[cellIndex];
                         }
                         else
                         {
                             redPad[j, i] = null;
                         }
 
-                        byteCount++;
+                        cellIndex++;
                     }
                 }
                 break;
@@ -291,14 +291,14 @@ public class Pad : MonoBehaviour
                     {
                         if (padMatrix[j, i])
                         {
-                            greenPad[j, i] = greenSprites[byteCount];
+                            greenPad[j, i] = greenSprites[cellIndex];
                         }
                         else
                         {
                             greenPad[j, i] = null;
                         }
 
-                        byteCount++;
+                        cellIndex++;
                     }
                 }
                 break;
@@ -314,10 +314,10 @@ public class Pad : MonoBehaviour
                         // new array.
                         if (padMatrix[j, i])
                         {
-                            specialPad[j, i] = specialSprites[byteCount];
+                            specialPad[j, i] = specialSprites[cellIndex];
                         }
 
-                        byteCount++;
+                        cellIndex++;
                     }
                 }
                 break;

@@ -12,9 +12,9 @@ public class ScreenResizer : MonoBehaviour
 
     private float camOrthoSizeEffective;
 
-    private float screenRatioX;
+    private float screenWidth;
 
-    private float screenRatioY;
+    private float screenHeight;
 
     private float screenRatioTarget;
 
@@ -36,9 +36,9 @@ public class ScreenResizer : MonoBehaviour
     {
         screenRatioTarget = screenRatioTargetX / screenRatioTargetY;
 
-        screenRatioX = Screen.width;
-        screenRatioY = Screen.height;
-        screenRatio = screenRatioX / screenRatioY;
+        screenWidth = Screen.width;
+        screenHeight = Screen.height;
+        screenRatio = screenWidth / screenHeight;
 
         // On screens narrower than the target ratio, the orthographic size is grown so the target
         // width still fits. For a 9:16 target on a 9:19.5 screen, the size is multiplied by about
@@ -81,7 +81,7 @@ public class ScreenResizer : MonoBehaviour
 
         if (Input.touchCount == 2) {
 
-            float perspectiveZoomSpeedII = 0.005f;
+            float orthoZoomSpeed = 0.005f;
 
             Touch touchZero = Input.GetTouch(0);
             Touch touchOne = Input.GetTouch(1);
@@ -99,7 +99,7 @@ public class ScreenResizer : MonoBehaviour
             // orthographic size, which zooms out.
             float deltaMagnitudeDiff = prevTouchDelta - touchDelta;
 
-            Camera.main.orthographicSize += deltaMagnitudeDiff * perspectiveZoomSpeedII;
+            Camera.main.orthographicSize += deltaMagnitudeDiff * orthoZoomSpeed;
 
             Camera.main.orthographicSize = Mathf.Clamp(Camera.main.orthographicSize, 1, camOrthoSizeEffective);
 

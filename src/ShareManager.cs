@@ -17,7 +17,7 @@ public class ShareManager : MonoBehaviour
     void Start()
     {
         bestTicketBtn.onClick.AddListener(BestScoreShare);
-        scoreTicketBtn.onClick.AddListener(ScoreTicketBtn);
+        scoreTicketBtn.onClick.AddListener(ScoreShare);
     }
 
     void BestScoreShare()
@@ -67,7 +67,7 @@ public class ShareManager : MonoBehaviour
             .Share();
     }
 
-    void ScoreTicketBtn()
+    void ScoreShare()
     {
         StartCoroutine(ScreenCaptureAndShare(scoreTicket));
     }
