@@ -63,14 +63,12 @@ public class SoundManager : MonoBehaviour {
                 musicSource.Stop();
                 musicBtn.image.sprite = sfxOnly;
                 audioSource.enabled = true;
-                musicBtn.image.sprite = sfxOnly;
                 break;
             //Kapalı
             case 2:
                 musicSource.Stop();
                 musicBtn.image.sprite = soundOff;
                 audioSource.enabled = false;
-                musicBtn.image.sprite = soundOff;
                 break;
         }
     }
