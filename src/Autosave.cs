@@ -173,7 +173,6 @@ public class Autosave : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/SavedGameboard.pad"))
         {
 
-            savedGameboard = new SavedGameboard();
             FileStream fileReader = File.Open(Application.persistentDataPath + "/SavedGameboard.pad",FileMode.Open);
             try
             {

@@ -111,8 +111,7 @@ public class GameManager : MonoBehaviour
                 if (yellowTarget > 0)
                 {
                  ScoreManager.instance.AddScore(gameLevel * 5);
-                    var obj=Instantiate(pointsPref, pad.transform.position, Quaternion.identity);
-                    obj.GetComponent<Points>().ShowPoints(gameLevel*5);
+                    Instantiate(pointsPref, pad.transform.position, Quaternion.identity).GetComponent<Points>().ShowPoints(gameLevel*5);
                     yellowTarget--;
                 }
                 break;
@@ -121,8 +120,7 @@ public class GameManager : MonoBehaviour
                 {
                   
                ScoreManager.instance.AddScore(gameLevel * 15);
-                var obj = Instantiate(pointsPref, pad.transform.position, Quaternion.identity);
-                    obj.GetComponent<Points>().ShowPoints(gameLevel*15);
+                Instantiate(pointsPref, pad.transform.position, Quaternion.identity).GetComponent<Points>().ShowPoints(gameLevel*15);
                     redTarget--;
 
                 }
@@ -132,8 +130,7 @@ public class GameManager : MonoBehaviour
                 if (greenTarget > 0)
                 {
                    ScoreManager.instance.AddScore(gameLevel * 10);
-                    var obj = Instantiate(pointsPref, pad.transform.position, Quaternion.identity);
-                    obj.GetComponent<Points>().ShowPoints(gameLevel*10);
+                    Instantiate(pointsPref, pad.transform.position, Quaternion.identity).GetComponent<Points>().ShowPoints(gameLevel*10);
                     greenTarget--;
                 }
                    
@@ -155,8 +152,7 @@ public class GameManager : MonoBehaviour
             // 75.
             gameLevel++;
             ScoreManager.instance.AddScore(gameLevel * 25);
-            var obj = Instantiate(pointsPref, scoreText.transform.position, Quaternion.identity);
-            obj.GetComponent<Points>().ShowBonus(gameLevel*25);
+            Instantiate(pointsPref, scoreText.transform.position, Quaternion.identity).GetComponent<Points>().ShowBonus(gameLevel*25);
             SoundManager.instance.LevelChangeAudio();
             // Every third level shows an interstitial. With the increment just above, ads come
             // when gameLevel reaches 3, 6, 9 and so on.

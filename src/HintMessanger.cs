@@ -545,8 +545,8 @@ public class HintMessanger : MonoBehaviour
         hintText.color = textWhite;
         // Both flashes use the same 2-second lifetime and the 3-second reset as the single-pad
         // hint.
-        GameObject flash1 = Instantiate(flashPrefab, (Vector3)padSummablePositions[0], Quaternion.identity);
-        GameObject flash2 = Instantiate(flashPrefab, (Vector3)padSummablePositions[1], Quaternion.identity);
+        GameObject flash1 = Instantiate(flashPrefab, padSummablePositions[0], Quaternion.identity);
+        GameObject flash2 = Instantiate(flashPrefab, padSummablePositions[1], Quaternion.identity);
         flash1.GetComponent<Animator>().SetBool("LevelEnd", true);
         flash2.GetComponent<Animator>().SetBool("LevelEnd", true);
         Destroy(flash1, 2f);

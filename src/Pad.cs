@@ -709,7 +709,7 @@ public class Pad : MonoBehaviour
                         // The target tile is set non-interactable before SeekAndDestroy runs, so
                         // it is not counted and scored a second time.
                         otherPad.GetComponent<Pad>().interactable = false;
-                        GameManager.instance.AddTarget((GameManager.Color)otherColor, otherPad.gameObject);
+                        GameManager.instance.AddTarget((GameManager.Color)otherColor, otherPad);
                         SoundManager.instance.FullColorAudio();
                         otherPad.GetComponent<Animator>().SetBool("FullColor", true);
                         padAnimator.SetBool("FullColor", true);
@@ -788,11 +788,11 @@ public class Pad : MonoBehaviour
 
                 pad.GetComponent<Pad>().InitPadColor(color);
                 pad.GetComponent<Pad>().interactable = false;
-                GameManager.instance.AddTarget((GameManager.Color)color, pad.gameObject);
+                GameManager.instance.AddTarget((GameManager.Color)color, pad);
                 pad.GetComponent<Animator>().SetBool("FullColor", true);
                 ScoreManager.instance.AddScore(10);
                 Instantiate(pointsPref, pad.transform.position, Quaternion.identity).GetComponent<Points>().ShowPoints(10);
-                Destroy(pad.gameObject, 0.5f);
+                Destroy(pad, 0.5f);
             }
         }
 

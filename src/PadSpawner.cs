@@ -54,7 +54,7 @@ public class PadSpawner : MonoBehaviour
         {
             nextPad.transform.position = basePad.transform.position;
             nextPad.GetComponent<Pad>().interactable = true;
-            pad = nextPad.gameObject;
+            pad = nextPad;
             pad.GetComponent<Pad>().placed = false;
             // The new preview is created non-interactable, so it cannot be dragged until it moves
             // to the base.

@@ -57,8 +57,7 @@ public class ShareManager : MonoBehaviour
 
         // The same file name is used every time, so each share overwrites the previous image.
         string filePath = Path.Combine(Application.temporaryCachePath, "pads.png");
-        byte[] sprite = ticket.EncodeToPNG();
-        File.WriteAllBytes(filePath, sprite);
+        File.WriteAllBytes(filePath, ticket.EncodeToPNG());
 
         Destroy(ticket);
 

@@ -12,7 +12,7 @@ namespace Com.Google.Android.Gms.Common.Api {
 
 		public abstract void OnResult(R arg_Result_1);
 
-		public ResultCallbackProxy() : base("com/google/android/gms/common/api/ResultCallback") {}
+		public ResultCallbackProxy() : base(CLASS_NAME) {}
 
 		public void onResult(R arg_Result_1) {
 			OnResult (arg_Result_1);
